@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class SpawnMainMenuItems : MonoBehaviour {
+
+	public Transform Ref;
+	public GameObject Garage;
+	// Use this for initialization
+	void Start () {
+		// The Garage is placed at Ref's pose once, and the instance is not kept.
+		GameObject Ins=Object.Instantiate(Garage,Ref.position,Ref.rotation);
+	}
+	
+}
