@@ -94,6 +94,7 @@ public class MainMenuHandler : MonoBehaviour
         // CreateCars at 0.2s must run before SpawnCar at 0.25s. SpawnCar indexes createdCars,
         // which CreateCars allocates.
         Invoke("CreateCars", 0.2f);
+        Invoke("CreateCharacters", 0.2f);
         Invoke("SpawnCar", 0.25f);
         unlockCarsBtn.SetActive(false);
 
@@ -402,18 +403,18 @@ public class MainMenuHandler : MonoBehaviour
         {
             return;
         }
-        if (carIndex >= Characters.cars.Length)
+        if (CharacterIndex >= Characters.cars.Length)
         {
             return;
         }
 
-        if (Characters.cars[carIndex].price <= 0 || Characters.cars[carIndex].unlocked == true)
+        if (Characters.cars[CharacterIndex].price <= 0 || Characters.cars[CharacterIndex].unlocked == true)
         {
-            PlayerPrefs.SetInt(createdCharacters[carIndex].name + "Owned", 1);
+            PlayerPrefs.SetInt(createdCharacters[CharacterIndex].name + "Owned", 1);
         }
-        if (PlayerPrefs.GetInt(createdCharacters[carIndex].name + "Owned") == 1)
+        if (PlayerPrefs.GetInt(createdCharacters[CharacterIndex].name + "Owned") == 1)
         {
-            Characters.cars[carIndex].unlocked = true;
+            Characters.cars[CharacterIndex].unlocked = true;
             if (buyCharacterButton.GetComponentInChildren<Text>())
             {
                 buyCharacterButton.GetComponentInChildren<Text>().text = string.Empty;
@@ -427,49 +428,49 @@ public class MainMenuHandler : MonoBehaviour
             buyCharacterButton.SetActive(true);
             if (buyCharacterButton.GetComponentInChildren<Text>())
             {
-                buyCharacterButton.GetComponentInChildren<Text>().text = "BUY FOR\n" + Characters.cars[carIndex].price.ToString("F0");
+                buyCharacterButton.GetComponentInChildren<Text>().text = "BUY FOR\n" + Characters.cars[CharacterIndex].price.ToString("F0");
             }
         }
 
         for (int i = 0; i < createdCharacters.Length; i++)
         {
             createdCharacters[i].SetActive(false);
-            createdCharacters[i].transform.position = carSpawnLocation.position;
-            createdCharacters[i].transform.rotation = carSpawnLocation.rotation;
+            createdCharacters[i].transform.position = CharacterSpawnLocation.position;
+            createdCharacters[i].transform.rotation = CharacterSpawnLocation.rotation;
         }
 
-        createdCharacters[carIndex].SetActive(true);
-        currentCharacter = createdCharacters[carIndex];
+        createdCharacters[CharacterIndex].SetActive(true);
+        currentCharacter = createdCharacters[CharacterIndex];
     }
 
     public void BuyCharacter()
     {
-        if (PlayerPrefs.GetInt("Currency") >= Characters.cars[carIndex].price)
+        if (PlayerPrefs.GetInt("Currency") >= Characters.cars[CharacterIndex].price)
         {
-            PlayerPrefs.SetInt("Currency", PlayerPrefs.GetInt("Currency") - Characters.cars[carIndex].price);
+            PlayerPrefs.SetInt("Currency", PlayerPrefs.GetInt("Currency") - Characters.cars[CharacterIndex].price);
         }
         else
         {
             return;
         }
 
-        PlayerPrefs.SetInt(createdCharacters[carIndex].name + "Owned", 1);
+        PlayerPrefs.SetInt(createdCharacters[CharacterIndex].name + "Owned", 1);
         SpawnCharacter();
     }
 
     public void SelectCharacter()
     {
-        PlayerPrefs.SetInt("SelectedPlayerCharacterIndex", carIndex);
+        PlayerPrefs.SetInt("SelectedPlayerCharacterIndex", CharacterIndex);
     }
 
 
     public void PositiveCharacterIndex()
     {
 
-        carIndex++;
-        if (carIndex >= createdCharacters.Length)
+        CharacterIndex++;
+        if (CharacterIndex >= createdCharacters.Length)
         {
-            carIndex = 0;
+            CharacterIndex = 0;
         }
 
         SpawnCharacter();
@@ -477,10 +478,10 @@ public class MainMenuHandler : MonoBehaviour
 
     public void NegativeCharacterIndex()
     {
-        carIndex--;
-        if (carIndex < 0)
+        CharacterIndex--;
+        if (CharacterIndex < 0)
         {
-            carIndex = createdCharacters.Length - 1;
+            CharacterIndex = createdCharacters.Length - 1;
         }
 
         SpawnCharacter();
@@ -488,16 +489,16 @@ public class MainMenuHandler : MonoBehaviour
 
     public void SelectCharacterAndGo()
     {
-        SelectCar();
+        SelectCharacter();
         EnableMenu(loadingScreen);
         SceneManager.LoadScene("FirstFinalTrack_RGK");
     }
 
     public void UnLockAllCharacters()
     {
-        for (int i = 0; i < createdCars.Length; i++)
+        for (int i = 0; i < createdCharacters.Length; i++)
         {
-            PlayerPrefs.SetInt(createdCars[i].name + "Owned", 1);
+            PlayerPrefs.SetInt(createdCharacters[i].name + "Owned", 1);
         }
     }
 

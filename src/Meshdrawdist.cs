@@ -17,7 +17,7 @@ public class MeshDrawDist : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		
+		CheckVisiablity();
 	}
 	void CheckVisiablity ()
 	{
