@@ -12,7 +12,7 @@ using Xunit;
 /// Each test starts the stand-in afresh, with empty PlayerPrefs, and plays through the example's
 /// scenes with the commands a player types.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
     protected readonly StringWriter Output = new StringWriter();
 
@@ -23,6 +23,14 @@ public abstract class GameTest
         InApp_Manager.paid = false;
         Console.SetOut(Output);
         Scenes.Setup();
+    }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(Application.persistentDataPath))
+        {
+            Directory.Delete(Application.persistentDataPath, true);
+        }
     }
 
     protected static void Do(params string[] lines)

@@ -269,7 +269,7 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void SpecPanelsShowTheSavedCarAndWrapAndTheGarageStandsAtItsPoint()
+    public void SpecPanelsShowTheSavedCarAndWrap()
     {
         PlayerPrefs.SetInt("SelectedPlayerCarIndex", 2);
         MainMenu();
@@ -279,6 +279,12 @@ public class MainMenuTests : GameTest
         Assert.False(Active("Car2Spec"));
         Do("PlayerCarsSpecUI.NegativeCarIndex");
         Assert.True(Active("Car2Spec"));
+    }
+
+    [Fact]
+    public void GarageIsPlacedAtItsReferencePoint()
+    {
+        MainMenu();
         Assert.Equal(10, Find("Garage(Clone)").transform.position.z);
     }
 }
