@@ -3,7 +3,6 @@
 // plainly in memory so that the game's scripts run. Engine and SceneManager.Register are the
 // stand-in's own: the host program builds the scenes and runs the frames with them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -158,7 +157,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         public Vector3 position;
         public Quaternion rotation = Quaternion.identity;
@@ -181,8 +180,6 @@ namespace UnityEngine
                 _parent?.children.Add(this);
             }
         }
-
-        public IEnumerator GetEnumerator() => children.GetEnumerator();
     }
 
     /// <summary>
@@ -207,20 +204,13 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             now += Time.deltaTime;
             Time.time = (float)now;
-            List<MonoBehaviour> all = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
-            foreach (MonoBehaviour m in all.Where(m => !m.awoken && Live(m)))
+            Begin();
+            foreach (MonoBehaviour m in objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(m => m.started).ToList())
             {
-                m.awoken = true;
-                Send(m, "Awake");
-            }
-            foreach (MonoBehaviour m in all.Where(m => m.awoken && !m.started && m.enabled && Live(m)))
-            {
-                m.started = true;
-                Send(m, "Start");
-            }
-            foreach (MonoBehaviour m in all.Where(m => m.started && m.enabled && Live(m)))
-            {
-                Send(m, "Update");
+                if (m.enabled && Live(m))
+                {
+                    Send(m, "Update");
+                }
             }
             invokes.RemoveAll(i => i.target.destroyed);
             foreach (var due in invokes.Where(i => i.time <= now + 1e-6).OrderBy(i => i.time).ToList())
@@ -240,6 +230,23 @@ namespace UnityEngine
                 activeScene = pendingScene;
                 pendingScene = null;
                 scenes[activeScene]();
+                // The new scene wakes and starts before the next input, as in Unity.
+                Begin();
+            }
+        }
+
+        static void Begin()
+        {
+            List<MonoBehaviour> all = objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            foreach (MonoBehaviour m in all.Where(m => !m.awoken && Live(m)))
+            {
+                m.awoken = true;
+                Send(m, "Awake");
+            }
+            foreach (MonoBehaviour m in all.Where(m => m.awoken && !m.started && m.enabled && Live(m)))
+            {
+                m.started = true;
+                Send(m, "Start");
             }
         }
 

@@ -44,7 +44,7 @@ public class GamePlayTests : GameTest
     {
         PlayerPrefs.SetInt("SelectedModeIndex", 1);
         Load("Dynamic Ramp");
-        Do("CustomizedRampHolder.SetRampCustomDesignRamp DesignedRamp", "SceneManager.LoadScene GamePlay", "wait 0.1");
+        Do("CustomizedRampHolder.SetRampCustomDesignRamp DesignedRamp", "SceneManager.LoadScene GamePlay");
         FirstTrack track = Find("DesignedRamp").GetComponent<FirstTrack>();
         Assert.Same(GameManager.Instance.CurrentCar.GetComponent<RCC_CarControllerV3>(), track.car);
         Assert.True(track.InGamePlay && track.loopFlag);
@@ -90,6 +90,7 @@ public class GamePlayTests : GameTest
     public void FarRendererTurnsOffAndNearOneOn()
     {
         Load("GamePlay");
+        Do("wait 0.05");
         MeshRenderer prop = Find("FarProp").GetComponent<MeshRenderer>();
         Assert.False(prop.enabled);
         prop.transform.position = new Vector3(0, 0, 50);
@@ -115,12 +116,12 @@ public class GamePlayTests : GameTest
     public void NextReturnsToTheCarSelectionOnceAndMainMenuLoadsTheTitle()
     {
         Load("GamePlay");
-        Do("GameManager.Next", "wait 0.1");
+        Do("GameManager.Next");
         Assert.Equal("Main Menu", SceneManager.GetActiveScene().name);
         Assert.True(Active("CarSelectionPanel"));
         Load("Main Menu");
         Assert.False(Active("CarSelectionPanel"));
-        Do("SceneManagerClass.mainMenuF", "wait 0.1");
+        Do("SceneManagerClass.mainMenuF");
         Assert.True(Active("TitleScreen"));
     }
 

@@ -45,7 +45,7 @@ public abstract class GameTest : IDisposable
     protected static void Load(string scene)
     {
         SceneManager.LoadScene(scene);
-        Do("wait 0.1");
+        Engine.Step(Commands.Frame);
     }
 
     // The main menu, after its cars are created and shown.

@@ -43,14 +43,17 @@ public class MainMenuTests : GameTest
     public void UnlockButtonsHideWhenAllCarsAndNineLevelsAreUnlocked()
     {
         PlayerPrefs.SetInt("UnlockedLevels", 9);
-        SceneManager.LoadScene("Main Menu");
-        Engine.Step(Commands.Frame);
-        var cars = (PlayerCars)typeof(MainMenuHandler).GetField("Cars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find("MainMenuHandler").GetComponent<MainMenuHandler>());
-        foreach (PlayerCar car in cars.cars)
+        System.Action build = Engine.scenes["Main Menu"];
+        SceneManager.Register("Main Menu", () =>
         {
-            car.unlocked = true;
-        }
-        Do("wait 0.3");
+            build();
+            var cars = (PlayerCars)typeof(MainMenuHandler).GetField("Cars", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find("MainMenuHandler").GetComponent<MainMenuHandler>());
+            foreach (PlayerCar car in cars.cars)
+            {
+                car.unlocked = true;
+            }
+        });
+        MainMenu();
         Assert.False(Find("UnlockCarsButton").activeSelf);
         Assert.False(Find("UnlockLevelsButton").activeSelf);
     }
