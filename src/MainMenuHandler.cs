@@ -235,6 +235,7 @@ public class MainMenuHandler : MonoBehaviour
             createdCars[carIndex].SetActive(true);
             createdCars[carIndex].transform.position = carSpawnLocation.position;
             createdCars[carIndex].transform.rotation = carSpawnLocation.rotation;
+            currentCar = createdCars[carIndex];
         }
 
         // Free cars and cars flagged unlocked are recorded as owned. Keys use the instance name,

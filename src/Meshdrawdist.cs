@@ -34,7 +34,9 @@ public class MeshDrawDist : MonoBehaviour {
 			}
 			else
 			{
+				// One near camera is enough; later far ones do not hide it again.
 				m_MeshRenderer.enabled=true;
+				break;
 			}
 		}
 		

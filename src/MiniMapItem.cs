@@ -35,6 +35,9 @@ public class MiniMapItem : MonoBehaviour
         if (Target == null)
             return;
 
+        if (RepresentativeInst == null)
+            RepresentativeInst = Instantiate(RepresentativePrefab, Target.position, Target.rotation);
+
         if (FollowPosition)
         {
             RepresentativeInst.transform.position = Target.position;
@@ -46,8 +49,8 @@ public class MiniMapItem : MonoBehaviour
     }
 
     /// <summary>
-    /// Disabling destroys the marker and Start does not run again, so re-enabling leaves Update
-    /// acting on a destroyed object.
+    /// Disabling destroys the marker; Start does not run again, so Update makes a new one once the
+    /// component is enabled again.
     /// </summary>
     private void OnDisable()
     {

@@ -37,8 +37,8 @@ public class MyGifManager
             if (!File.Exists(path + i.ToString() + TextureExtention))
             {
                 File.WriteAllBytes(path + i.ToString() + TextureExtention, bytes);
-                i += 1;
             }
+            i += 1;
             infofilecontent += "\n" + item.m_delaySec;
         }
         // An existing info file is kept as it is.

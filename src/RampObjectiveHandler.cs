@@ -56,6 +56,7 @@ public class RampObjectiveHandler : MonoBehaviour
                 else
                 {
                     CurrentLevel = AllObjectives[0];
+                    CurrentLevel.All[Progress].Ramp = Instantiate(AllObjectives[0].All[Progress].Ramp) as GameObject;
                 }
                 break;
         }
@@ -105,9 +106,13 @@ public class RampObjectiveHandler : MonoBehaviour
                     GameManager.Instance.EndThePlay();
                     break;
                 case 1:
-                    CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().InGamePlay = false;
-                    CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().Reset();
-                    CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().RemoveBaseInTracks();
+                    // The fallback level has no custom track to reset.
+                    if (CustomizedRampHolder.instance != null)
+                    {
+                        CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().InGamePlay = false;
+                        CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().Reset();
+                        CustomizedRampHolder.instance.LastRamp.GetComponent<FirstTrack>().RemoveBaseInTracks();
+                    }
                     GameManager.Instance.displayType = DisplayType.Complete;
                     GameManager.Instance.EndThePlay();
                     break;

@@ -34,8 +34,13 @@ public class SoundsManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Survives scene loads, so a later scene may hold a second copy while this one stays the
-        // instance.
+        // Survives scene loads; a second copy that a later scene holds destroys itself, so this
+        // one stays the instance.
+        if (Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(gameObject);
     }
 

@@ -59,6 +59,17 @@ public class GamePlayTests : GameTest
     }
 
     [Fact]
+    public void CustomModeWithoutADesignedRampPlaysTheFirstLevelToComplete()
+    {
+        PlayerPrefs.SetInt("SelectedModeIndex", 1);
+        Load("GamePlay");
+        Assert.True(Active("Level0Ramp0(Clone)"));
+        Assert.False(Active("Level0Ramp0"));
+        Do("RampObjectiveHandler.FinalCheckPointCrossed");
+        Assert.True(Active("CompletePanel"));
+    }
+
+    [Fact]
     public void SecondRampHolderDestroysItselfAndTheFirstKeepsItsRamp()
     {
         Load("Dynamic Ramp");
@@ -84,6 +95,9 @@ public class GamePlayTests : GameTest
         Assert.Equal((10f, 20f, 30f), (marker.position.x, marker.position.z, marker.eulerAngles.y));
         car.gameObject.SetActive(false);
         Assert.False(marker.gameObject);
+        car.gameObject.SetActive(true);
+        Do("wait 0.05");
+        Assert.Equal(20, Find("CarMarker(Clone)").transform.position.z);
     }
 
     [Fact]
@@ -94,6 +108,10 @@ public class GamePlayTests : GameTest
         MeshRenderer prop = Find("FarProp").GetComponent<MeshRenderer>();
         Assert.False(prop.enabled);
         prop.transform.position = new Vector3(0, 0, 50);
+        Do("wait 0.05");
+        Assert.True(prop.enabled);
+        // Near the main camera only, far from the minimap camera that is checked last.
+        prop.transform.position = Find("Main Camera").transform.position = new Vector3(400, 0, 400);
         Do("wait 0.05");
         Assert.True(prop.enabled);
     }

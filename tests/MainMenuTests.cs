@@ -231,6 +231,24 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void ASoundsManagerInTheSceneGivesWayToTheKeptOne()
+    {
+        System.Action build = Engine.scenes["Main Menu"];
+        SceneManager.Register("Main Menu", () =>
+        {
+            build();
+            SoundsManager sounds = new GameObject("SceneSounds").AddComponent<SoundsManager>();
+            sounds.SourceAudio_sounds = sounds.gameObject.AddComponent<AudioSource>();
+            sounds.SourceAudio_music = sounds.gameObject.AddComponent<AudioSource>();
+            sounds.MainMenuBGs = new AudioClip[0];
+        });
+        MainMenu();
+        SoundsManager kept = SoundsManager.Instance;
+        MainMenu();
+        Assert.Same(kept, Assert.Single(Object.FindObjectsOfType<SoundsManager>()));
+    }
+
+    [Fact]
     public void ButtonsPlaySoundsAndMusicSwitches()
     {
         MainMenu();
