@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [Serializable]
@@ -18,8 +17,7 @@ public class AdLoadWarning : MonoBehaviour
 			if (_instance == null)
 			{
 				Debug.Log("Null");
-				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("AdLoading", typeof(GameObject))) as GameObject;
-				_instance = gameObject.GetComponent<AdLoadWarning>();
+				_instance = (UnityEngine.Object.Instantiate(Resources.Load("AdLoading", typeof(GameObject))) as GameObject).GetComponent<AdLoadWarning>();
 			}
 			return _instance;
 		}

@@ -186,7 +186,7 @@ public class MainMenuHandler : MonoBehaviour
         {
             if (i == carIndex)
             {
-                createdCars[carIndex] = Instantiate(Cars.cars[carIndex].playerCarShowcase) as GameObject;
+                createdCars[carIndex] = Instantiate(Cars.cars[carIndex].playerCarShowcase);
                 createdCars[carIndex].SetActive(false);
             }
         }
@@ -231,7 +231,7 @@ public class MainMenuHandler : MonoBehaviour
         }
         else
         {
-            createdCars[carIndex] = Instantiate(Cars.cars[carIndex].playerCarShowcase) as GameObject;
+            createdCars[carIndex] = Instantiate(Cars.cars[carIndex].playerCarShowcase);
             createdCars[carIndex].SetActive(true);
             createdCars[carIndex].transform.position = carSpawnLocation.position;
             createdCars[carIndex].transform.rotation = carSpawnLocation.rotation;
@@ -392,7 +392,7 @@ public class MainMenuHandler : MonoBehaviour
         currentCharacterControllers = new GameObject[createdCharacters.Length];
         for (int i = 0; i < createdCharacters.Length; i++)
         {
-            createdCharacters[i] = Instantiate(Characters.cars[i].playerCarShowcase) as GameObject;
+            createdCharacters[i] = Instantiate(Characters.cars[i].playerCarShowcase);
             createdCharacters[i].SetActive(false);
         }
     }

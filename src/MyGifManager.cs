@@ -27,7 +27,7 @@ public class MyGifManager
         // Prefix for every file of this GIF; for name "cat" frames become cat_gif_0.png,
         // cat_gif_1.png and the info file cat_gif_.txt.
         string path = Application.persistentDataPath  + "/" + Name + Key;
-        int i = default(int);
+        int i = 0;
         // Info file lines: name, id, loop count, width, height, then one delay per frame.
         var infofilecontent = name + "\n" + id.ToString() + "\n" + loopcount.ToString() + "\n" + width.ToString() + "\n" + height.ToString();
        

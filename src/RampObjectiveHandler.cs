@@ -41,7 +41,7 @@ public class RampObjectiveHandler : MonoBehaviour
                 CurrentLevel = AllObjectives[CurrentLevelIndex];
                 // The Ramp field is overwritten with the scene instance, so later SetActive and
                 // positioning act on the clone.
-                CurrentLevel.All[Progress].Ramp = Instantiate(AllObjectives[CurrentLevelIndex].All[Progress].Ramp) as GameObject;
+                CurrentLevel.All[Progress].Ramp = Instantiate(AllObjectives[CurrentLevelIndex].All[Progress].Ramp);
                 break;
             case 1:
                 if (CustomizedRampHolder.instance != null)
@@ -56,7 +56,7 @@ public class RampObjectiveHandler : MonoBehaviour
                 else
                 {
                     CurrentLevel = AllObjectives[0];
-                    CurrentLevel.All[Progress].Ramp = Instantiate(AllObjectives[0].All[Progress].Ramp) as GameObject;
+                    CurrentLevel.All[Progress].Ramp = Instantiate(AllObjectives[0].All[Progress].Ramp);
                 }
                 break;
         }

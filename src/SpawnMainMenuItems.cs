@@ -7,7 +7,7 @@ public class SpawnMainMenuItems : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The Garage is placed at Ref's pose once, and the instance is not kept.
-		GameObject Ins=Object.Instantiate(Garage,Ref.position,Ref.rotation);
+		Object.Instantiate(Garage,Ref.position,Ref.rotation);
 	}
 	
 }
