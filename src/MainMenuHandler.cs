@@ -51,7 +51,7 @@ public class MainMenuHandler : MonoBehaviour
 
     internal int carIndex, modeIndex = 0;
     [Header("UI Menus")]
-    //Defines which will be a current menu. Driver: it changes menus by activating and and deactivating all of the panels in array.
+    //Defines which will be a current menu. It changes menus by activating and and deactivating all of the panels in array.
     public GameObject[] Menus;
     [Header("UI Loading Section")]
     //This is used to check the loading progress of the scene and display the data on the UI.
@@ -147,7 +147,7 @@ public class MainMenuHandler : MonoBehaviour
         }
     }
     /// <summary>
-    /// Used to enable a Current menu. Driver: It loops through all of the panels in the "Menus" array on start and disables them 
+    /// Used to enable a Current menu. It loops through all of the panels in the "Menus" array on start and disables them 
     /// / according to the active menu player selects.
     /// </summary>
     /// <param name="activeMenu">Current menu player has selected.</param>
@@ -172,7 +172,7 @@ public class MainMenuHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Creates the cars. Driver: It creates an array which has the count of the cars in "Cars" and instantiates only the car
+    /// Creates the cars. It creates an array which has the count of the cars in "Cars" and instantiates only the car
     /// at the selected car index, kept hidden until it is spawned.
     /// </summary>
 
